@@ -4,8 +4,6 @@ using System.Linq;
 using System.Text;
 using SharpPcap;
 using SharpPcap.LibPcap;
-using SharpPcap.AirPcap;
-using SharpPcap.WinPcap;
 using PacketDotNet;
 using System.Threading;
 using System.Windows.Forms;
@@ -24,7 +22,7 @@ namespace FIXCap
     {
         CaptureDeviceList devices;
         ICaptureDevice device;
-        CaptureEventArgs e;
+        RawCapture e;
         bool BackgroundThreadStop;
         System.Threading.Thread backgroundThread;
         string[] MonitorPorts;
@@ -42,7 +40,7 @@ namespace FIXCap
         /// <summary>
         /// Static and replaced on every drain. Touch it only while holding QueueLock.
         /// </summary>
-        private static List<CaptureEventArgs> PacketQueue = new List<CaptureEventArgs>();
+        private static List<RawCapture> PacketQueue = new List<RawCapture>();
 
         public PacketCapture()
         {
@@ -145,11 +143,11 @@ namespace FIXCap
         /// Runs on the capture thread. It only enqueues so that capture is never held up by parsing
         /// or DNS lookups.
         /// </summary>
-        private void Device_OnPacketArrival(object sender, CaptureEventArgs e)
+        private void Device_OnPacketArrival(object sender, SharpPcap.PacketCapture e)
         {
             lock (QueueLock)
             {
-                PacketQueue.Add(e);
+                PacketQueue.Add(e.GetPacket());
             }
         }
 
@@ -166,22 +164,22 @@ namespace FIXCap
                 }
                 else
                 {
-                    List<CaptureEventArgs> tmpQueue;
+                    List<RawCapture> tmpQueue;
                     lock (QueueLock)
                     {
                         // The whole list is swapped out under the lock so the loop below can work
                         // without holding it.
                         tmpQueue = PacketQueue;
-                        PacketQueue = new List<CaptureEventArgs>();
+                        PacketQueue = new List<RawCapture>();
                     }
 
-                    foreach (CaptureEventArgs e in tmpQueue)
+                    foreach (RawCapture e in tmpQueue)
                     {
                         try
                         {
-                            PacketDotNet.Packet p = PacketDotNet.Packet.ParsePacket(e.Packet.LinkLayerType, e.Packet.Data);
-                            TcpPacket Tcppak = (PacketDotNet.TcpPacket)p.Extract(typeof(PacketDotNet.TcpPacket));
-                            IpPacket ippak = (IpPacket)p.Extract(typeof(IpPacket));
+                            PacketDotNet.Packet p = PacketDotNet.Packet.ParsePacket(e.LinkLayerType, e.Data);
+                            TcpPacket Tcppak = p.Extract<PacketDotNet.TcpPacket>();
+                            IPPacket ippak = p.Extract<IPPacket>();
 
                             if (Tcppak != null && ippak != null)
                             {
@@ -190,9 +188,9 @@ namespace FIXCap
                                 string SrcPort = Tcppak.SourcePort.ToString();
                                 string DestPort = Tcppak.DestinationPort.ToString();
 
-                                // A list with a single entry matches every port. This covers an
-                                // empty setting, but it also covers one explicit port.
-                                if (MonitorPorts.Count() == 1 || MonitorPorts.Contains(SrcPort) || MonitorPorts.Contains(DestPort))
+                                // An empty setting gives a single empty entry, which matches every
+                                // port.
+                                if (MonitorPorts[0] == "" || MonitorPorts.Contains(SrcPort) || MonitorPorts.Contains(DestPort))
                                 {
                                     string hexStr = BitConverter.ToString(Tcppak.PayloadData);
                                     hexStr = hexStr.Replace("-", "");
@@ -225,7 +223,7 @@ namespace FIXCap
                                         FIXMsgInfo.dstIp = DestinationAddress;
                                         FIXMsgInfo.srcPort = SrcPort;
                                         FIXMsgInfo.dstPort = DestPort;
-                                        DateTime networkTime = e.Packet.Timeval.Date;
+                                        DateTime networkTime = e.Timeval.Date;
                                         // Capture time is shared by every message pulled out of
                                         // this payload.
                                         FIXMsgInfo.networkSendingTime = networkTime.ToString("yyyyMMdd-HH:mm:ss.fff");
