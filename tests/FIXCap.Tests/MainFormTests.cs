@@ -30,12 +30,16 @@ namespace FIXCap.Tests
         {
             Create();
             TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            TcpListener otherServer = new TcpListener(IPAddress.Loopback, 0);
             server.Start();
+            otherServer.Start();
             string port = ((IPEndPoint)server.LocalEndpoint).Port.ToString();
+            string otherPort = ((IPEndPoint)otherServer.LocalEndpoint).Port.ToString();
 
             // As Program starts it with --DeviceName and --Port: capture starts when it opens.
             using (MainForm form = new MainForm("Pseudo-device that captures on all interfaces", port))
             using (TcpClient client = new TcpClient())
+            using (TcpClient otherClient = new TcpClient())
             {
                 form.Show();
                 client.NoDelay = true;
@@ -46,6 +50,9 @@ namespace FIXCap.Tests
                 string sendingTime = DateTime.UtcNow.AddMilliseconds(-1500).ToString("yyyyMMdd-HH:mm:ss.fff");
                 byte[] order = Encoding.ASCII.GetBytes(Fix("8=FIX.4.4", "35=D", "49=CLIENT", "56=BROKER", "52=" + sendingTime, "11=ORD1", "55=IBM", "54=1", "38=1500000", "40=2", "44=101.25", "10=000"));
                 byte[] cancel = Encoding.ASCII.GetBytes(Fix("8=FIX.4.4", "35=F", "49=CLIENT", "56=BROKER", "52=" + sendingTime, "41=ORD1", "55=IBM", "54=1", "38=1500000", "10=000"));
+                // A port that is not monitored is sent to first, and never listed.
+                otherClient.Connect(IPAddress.Loopback, int.Parse(otherPort));
+                otherClient.GetStream().Write(order, 0, order.Length);
                 stream.Write(order, 0, order.Length);
                 // The cancel goes over two TCP segments.
                 stream.Write(cancel, 0, 30);
@@ -55,6 +62,7 @@ namespace FIXCap.Tests
                 ListView messages = Rows(form, "lvMessages");
                 Func<ListViewItem[]> captured = () => messages.Items.Cast<ListViewItem>().Where(row => row.SubItems[5].Text == port).ToArray();
                 Assert.True(WaitFor(() => captured().Length == 2));
+                Assert.DoesNotContain(messages.Items.Cast<ListViewItem>(), row => row.SubItems[5].Text == otherPort);
 
                 string[] first = Cells(captured()[0]);
                 Assert.Equal(new[] { "127.0.0.1", ((IPEndPoint)client.Client.LocalEndPoint).Port.ToString(), "127.0.0.1", port }, new[] { first[1], first[2], first[4], first[5] });
@@ -65,8 +73,10 @@ namespace FIXCap.Tests
                 Assert.EndsWith("OrderCancelRequest: cancel order ORD1, BUY 1,500,000 IBM", Cells(captured()[1])[10]);
                 Assert.Equal(Encoding.ASCII.GetString(cancel), Cells(captured()[1])[11]);
                 accepted.Close();
+                form.Close();
             }
             server.Stop();
+            otherServer.Stop();
         }
 
         [Fact]
