@@ -66,13 +66,14 @@ namespace FIXCap
                 cmd.CommandText = SQL;
                 try
                 {
-                    cmd.ExecuteReader();
+                    cmd.ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
                     el.WriteError("Error in DatabaseConnection: Could not write SQL to DB: " + SQL);
                     el.WriteError("Error in DatabaseConnection: Could not write SQL to DB: " + ex.Message);
                 }
+                cmd.Dispose();
                 DB.Close();
             }
         }

@@ -48,11 +48,11 @@ namespace FIXCap
             int msgStart = FIXMessage.IndexOf("8=FIX");
             if (msgStart >= 0)
             {
-                int cksum = FIXMessage.IndexOf("10=", msgStart);
+                // The delimiter before "10=" keeps a tag ending in 10, such as "110=", from
+                // passing, as in the caller's search.
+                int cksum = FIXMessage.IndexOf(Delimiter + "10=", msgStart);
 
-                // The "10=" here may not have a delimiter before it, so a tag ending in 10 such as
-                // "110=" also passes. The caller searches for delimiter + "10=".
-                if (cksum >= 0 && FIXMessage.IndexOf(Delimiter, cksum) > 0)
+                if (cksum >= 0 && FIXMessage.IndexOf(Delimiter, cksum + 1) > 0)
                 {
                     return true;
                 }

@@ -60,8 +60,8 @@ namespace FIXCap
             if (ep.getParameter("CydeliaCallbacksActive") == "Y" && ep.getParameter("CallbacksInitiated") == "N")
             {
                 ep.setParameter("CallbacksInitiated", "Y");
-                // getCydeliaMessage tries again until the server answers, so it gets a thread of its
-                // own.
+                // getCydeliaMessage waits on the server and tries again when it fails, so it gets a
+                // thread of its own.
                 Thread messageThread = new Thread(new ThreadStart(showCydeliaMessage));
                 messageThread.IsBackground = true;
                 messageThread.Start();

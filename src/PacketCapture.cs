@@ -31,10 +31,11 @@ namespace FIXCap
 
         string Delimiter = System.Convert.ToChar(1).ToString();
         /// <summary>
-        /// Keeps the unfinished end of the last payload so a message split over several TCP
-        /// segments can be joined back together. This buffer is shared by all connections.
+        /// Keeps the unfinished end of the last payload of each connection, by source and
+        /// destination address and port, so a message split over several TCP segments can be
+        /// joined back together.
         /// </summary>
-        string PrevFIXMessage = "";
+        Dictionary<string, string> PrevFIXMessage = new Dictionary<string, string>();
         string MyIPAddress = "";
         private static Object QueueLock = new Object();
         /// <summary>
@@ -202,9 +203,13 @@ namespace FIXCap
                                     }
 
                                     string Message = System.Text.Encoding.ASCII.GetString(raw);
-                                    // Leftover bytes from earlier payloads come first, so a
-                                    // message begun in an earlier segment is finished here.
-                                    Message = PrevFIXMessage + Message;
+                                    // Leftover bytes from the connection's earlier payloads
+                                    // come first, so a message begun in an earlier segment is
+                                    // finished here.
+                                    string Connection = SourceAddress + ":" + SrcPort + ">" + DestinationAddress + ":" + DestPort;
+                                    string PrevMessage;
+                                    PrevFIXMessage.TryGetValue(Connection, out PrevMessage);
+                                    Message = PrevMessage + Message;
 
                                     if (gf.IsFIXMessage(Message))
                                     {
@@ -245,11 +250,12 @@ namespace FIXCap
                                             // Every matching copy is removed, so identical
                                             // messages in one payload are logged only once.
                                             Message = Message.Replace(FIXMessage, "");
+                                            PrevFIXMessage[Connection] = Message;
 
-                                            // Tag 52 must carry milliseconds. Any other form
-                                            // throws, the rest of this payload is skipped, and the
-                                            // buffer stays as it was.
-                                            DateTime fixTime = DateTime.ParseExact(gf.GetTagValue("52", FIXMessage), "yyyyMMdd-HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture);
+                                            // Tag 52 is taken with or without milliseconds. Any
+                                            // other form throws, and the rest of this payload waits
+                                            // in the buffer for the next one.
+                                            DateTime fixTime = DateTime.ParseExact(gf.GetTagValue("52", FIXMessage), new string[] { "yyyyMMdd-HH:mm:ss.fff", "yyyyMMdd-HH:mm:ss" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None);
                                             FIXMsgInfo.fixSendingTime = fixTime.ToString("yyyyMMdd-HH:mm:ss.fff");
 
                                             // Calculate the delay
@@ -279,7 +285,7 @@ namespace FIXCap
 
                                         // Whatever is left (a partial message or extra text)
                                         // carries into the next payload.
-                                        PrevFIXMessage = Message;
+                                        PrevFIXMessage[Connection] = Message;
                                     }
                                 }
                             }

@@ -85,15 +85,12 @@ namespace FIXCap
 
                     while ((line = configFile.ReadLine()) != null)
                     {
-                        // Skips blank lines, [section] headers and // comments. A one-character
-                        // line other than "[" makes Substring(0, 2) throw.
-                        if (line != "" && line.Substring(0, 1) != "[" && line.Substring(0, 2) != "//")
+                        // Skips blank lines, [section] headers, // comments and lines without "=".
+                        if (line != "" && line.Substring(0, 1) != "[" && !line.StartsWith("//") && line.Contains("="))
                         {
                             int myKeyStart = 0;
                             int myKeyIndex = line.IndexOf("=");
                             int myKeyLength = myKeyIndex - myKeyStart;
-                            // A line without "=" gives myKeyIndex -1, and Substring throws. The
-                            // error reaches no catch here.
                             string myKey = line.Substring(myKeyStart, myKeyLength);
                             int myValueStart = myKeyIndex + 1;
                             int myValueEnd = line.Length;
@@ -183,9 +180,9 @@ namespace FIXCap
                                 string tmpDevice = "--DeviceName=";
                                 string tmpEndParm = " --";
 
-                                // When a switch is missing, IndexOf gives -1, so the start lands
-                                // at tmpDevice.Length - 1 and a wrong value comes out.
-                                int cmdDeviceStart = args2.IndexOf(tmpDevice) + tmpDevice.Length;
+                                // When a switch is missing, its value starts and ends at the end of
+                                // the arguments, so it is empty.
+                                int cmdDeviceStart = args2.IndexOf(tmpDevice) == -1 ? args2.Length : args2.IndexOf(tmpDevice) + tmpDevice.Length;
                                 int cmdDeviceEnd = args2.IndexOf(tmpEndParm, cmdDeviceStart);
 
                                 if (cmdDeviceEnd == -1)
@@ -201,7 +198,7 @@ namespace FIXCap
                                 tmpDevice = "--Port=";
                                 tmpEndParm = " --";
 
-                                cmdDeviceStart = args2.IndexOf(tmpDevice) + tmpDevice.Length;
+                                cmdDeviceStart = args2.IndexOf(tmpDevice) == -1 ? args2.Length : args2.IndexOf(tmpDevice) + tmpDevice.Length;
                                 cmdDeviceEnd = args2.IndexOf(tmpEndParm, cmdDeviceStart);
 
                                 if (cmdDeviceEnd == -1)
@@ -229,6 +226,7 @@ namespace FIXCap
                 catch (Exception ex)
                 {
                     el.WriteError(ex.Message);
+                    MessageBox.Show(ex.Message, "FIXCap");
                 }
             }
             else

@@ -31,7 +31,7 @@ namespace FIXCap
             {
                 // Resets DBVersion to 1000. myCurrentVersion stays 0, so the upgrade below still
                 // runs.
-                mySQL = "DELETE FROM Parameter WHERE Value = 'DBVersion';";
+                mySQL = "DELETE FROM Parameter WHERE Parameter = 'DBVersion';";
                 mySQL = mySQL + "INSERT INTO Parameter VALUES ('DBVersion','1000');";
                 dbc.WriteToDB(mySQL);                
             }

@@ -9,6 +9,7 @@ namespace FIXCap
     {
         EnvironmentParameters ep = new EnvironmentParameters();
         GlobalFunctions gf = new GlobalFunctions();
+        int attempts = 0;
 
         /// <summary>
         /// Posts a random ten-character username with an MD5 of that name joined to the key, then
@@ -51,9 +52,14 @@ namespace FIXCap
             }
             catch
             {
-                // Any failure calls this method again with a new random username, with no limit on
-                // the number of attempts.
-                return getCydeliaMessage();
+                // Any failure calls this method again with a new random username, three attempts
+                // in all. After that the details stay empty, so no message is shown.
+                if (++attempts < 3)
+                {
+                    return getCydeliaMessage();
+                }
+
+                return new CydeliaMessageDetails();
             }
         }
 

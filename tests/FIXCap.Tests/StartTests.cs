@@ -19,7 +19,8 @@ namespace FIXCap.Tests
             {
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             }
-            File.Copy(Path.Combine(bin, "config", "connection.ini"), Path.Combine(folder, "config", "connection.ini"));
+            // A one-character line and a line without "=" are skipped.
+            File.WriteAllText(Path.Combine(folder, "config", "connection.ini"), File.ReadAllText(Path.Combine(bin, "config", "connection.ini")) + "x\nVerbose\n");
 
             ProcessStartInfo start = new ProcessStartInfo("mono", "FIXCap.exe") { WorkingDirectory = folder, UseShellExecute = false };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
@@ -108,8 +109,9 @@ namespace FIXCap.Tests
             Assert.True(gf.IsFIXMessage(message));
             Assert.False(gf.IsFIXMessage("GET / HTTP/1.1"));
             Assert.True(gf.IsFullMessage(message));
-            // The checksum field is not closed yet.
+            // The checksum field is not closed yet, or not there: 110= is another tag.
             Assert.False(gf.IsFullMessage(message.Substring(0, message.Length - 1)));
+            Assert.False(gf.IsFullMessage(Fix("8=FIX.4.4", "35=D", "110=100")));
         }
     }
 }
