@@ -82,8 +82,8 @@ namespace FIXCap
             try
             {
                 // Get WinPcap installer from current application and write it to a file
-                byte[] png = FIXCap.Properties.Resources.WinPcap_4_1_3;
-                File.WriteAllBytes(WinpcapInstaller, png);
+                byte[] installer = FIXCap.Properties.Resources.WinPcap_4_1_3;
+                File.WriteAllBytes(WinpcapInstaller, installer);
 
                 // Invoke the WinPcap installer (shouldn't need any parameters)
                 Process.Start(WinpcapInstaller);

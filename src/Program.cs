@@ -177,38 +177,38 @@ namespace FIXCap
                                 PacketCapture pc = new PacketCapture();
 
                                 // Get Device name from command line parameters
-                                string tmpDevice = "--DeviceName=";
+                                string tmpParm = "--DeviceName=";
                                 string tmpEndParm = " --";
 
                                 // When a switch is missing, its value starts and ends at the end of
                                 // the arguments, so it is empty.
-                                int cmdDeviceStart = args2.IndexOf(tmpDevice) == -1 ? args2.Length : args2.IndexOf(tmpDevice) + tmpDevice.Length;
-                                int cmdDeviceEnd = args2.IndexOf(tmpEndParm, cmdDeviceStart);
+                                int cmdParmStart = args2.IndexOf(tmpParm) == -1 ? args2.Length : args2.IndexOf(tmpParm) + tmpParm.Length;
+                                int cmdParmEnd = args2.IndexOf(tmpEndParm, cmdParmStart);
 
-                                if (cmdDeviceEnd == -1)
+                                if (cmdParmEnd == -1)
                                 {
-                                    cmdDeviceEnd = args2.Length;
+                                    cmdParmEnd = args2.Length;
                                 }
 
-                                int cmdDeviceLength = cmdDeviceEnd - cmdDeviceStart;
+                                int cmdParmLength = cmdParmEnd - cmdParmStart;
 
-                                cmdDeviceName = args2.Substring(cmdDeviceStart, cmdDeviceLength);
+                                cmdDeviceName = args2.Substring(cmdParmStart, cmdParmLength);
 
                                 // Get port to monitor from command line parameters
-                                tmpDevice = "--Port=";
+                                tmpParm = "--Port=";
                                 tmpEndParm = " --";
 
-                                cmdDeviceStart = args2.IndexOf(tmpDevice) == -1 ? args2.Length : args2.IndexOf(tmpDevice) + tmpDevice.Length;
-                                cmdDeviceEnd = args2.IndexOf(tmpEndParm, cmdDeviceStart);
+                                cmdParmStart = args2.IndexOf(tmpParm) == -1 ? args2.Length : args2.IndexOf(tmpParm) + tmpParm.Length;
+                                cmdParmEnd = args2.IndexOf(tmpEndParm, cmdParmStart);
 
-                                if (cmdDeviceEnd == -1)
+                                if (cmdParmEnd == -1)
                                 {
-                                    cmdDeviceEnd = args2.Length;
+                                    cmdParmEnd = args2.Length;
                                 }
 
-                                cmdDeviceLength = cmdDeviceEnd - cmdDeviceStart;
+                                cmdParmLength = cmdParmEnd - cmdParmStart;
 
-                                cmdPort = args2.Substring(cmdDeviceStart, cmdDeviceLength);
+                                cmdPort = args2.Substring(cmdParmStart, cmdParmLength);
                             }
 
                             splash.Dispose();
