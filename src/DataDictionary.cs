@@ -124,7 +124,7 @@ namespace FIXCap
         /// <summary>
         /// Returns "" when the tag and value pair is not in the dictionary.
         /// </summary>
-        internal String GetTagValueDesctiption(string Tag, string Value)
+        internal String GetTagValueDescription(string Tag, string Value)
         {
             String tagvaluedescription = "";
             if (TagValueDescription.ContainsKey(Tag + "-" + Value))

@@ -96,7 +96,7 @@ namespace FIXCap
             DataDictionary dd = new DataDictionary();
             string FIXVersion = GetTagValue("8", FIXMessage);
             string MessageType = GetTagValue("35", FIXMessage);
-            string MessageName = dd.GetTagValueDesctiption("35", MessageType);
+            string MessageName = dd.GetTagValueDescription("35", MessageType);
             string MessageDescription = "";
 
             foreach (DataRow dr in FIXMessageDisplay.Rows)
@@ -146,7 +146,7 @@ namespace FIXCap
                             else
                             {
                                 string ActualTagValueDescription = "";
-                                ActualTagValueDescription = dd.GetTagValueDesctiption(ActualTag, ActualTagValue);
+                                ActualTagValueDescription = dd.GetTagValueDescription(ActualTag, ActualTagValue);
                                 if (ActualTagValueDescription != "")
                                 {
                                     ActualTagValue = ActualTagValueDescription;

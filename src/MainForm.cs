@@ -130,7 +130,7 @@ namespace FIXCap
                     {
                         string tag = field.Substring(0, separator);
                         string value = field.Substring(separator + 1);
-                        lvFields.Items.Add(new ListViewItem(new string[] { tag, dd.GetTagName(tag), value, dd.GetTagValueDesctiption(tag, value) }));
+                        lvFields.Items.Add(new ListViewItem(new string[] { tag, dd.GetTagName(tag), value, dd.GetTagValueDescription(tag, value) }));
                     }
                 }
             }

@@ -72,8 +72,8 @@ namespace FIXCap.Tests
             DataDictionary dd = new DataDictionary();
             dd.LoadDataDictionary("FIX44.xml");
             Assert.Equal("OrdStatus", dd.GetTagName("39"));
-            Assert.Equal("ExecutionReport", dd.GetTagValueDesctiption("35", "8"));
-            Assert.Equal("FILLED", dd.GetTagValueDesctiption("39", "2"));
+            Assert.Equal("ExecutionReport", dd.GetTagValueDescription("35", "8"));
+            Assert.Equal("FILLED", dd.GetTagValueDescription("39", "2"));
             Assert.Equal("", dd.GetTagName("99999"));
         }
 
