@@ -145,8 +145,7 @@ namespace FIXCap
                             }
                             else
                             {
-                                string ActualTagValueDescription = "";
-                                ActualTagValueDescription = dd.GetTagValueDescription(ActualTag, ActualTagValue);
+                                string ActualTagValueDescription = dd.GetTagValueDescription(ActualTag, ActualTagValue);
                                 if (ActualTagValueDescription != "")
                                 {
                                     ActualTagValue = ActualTagValueDescription;

@@ -193,16 +193,7 @@ namespace FIXCap
                                 // port.
                                 if (MonitorPorts[0] == "" || MonitorPorts.Contains(SrcPort) || MonitorPorts.Contains(DestPort))
                                 {
-                                    string hexStr = BitConverter.ToString(Tcppak.PayloadData);
-                                    hexStr = hexStr.Replace("-", "");
-                                    byte[] raw = new byte[hexStr.Length / 2];
-
-                                    for (int i = 0; i < raw.Length; i++)
-                                    {
-                                        raw[i] = Convert.ToByte(hexStr.Substring(i * 2, 2), 16);
-                                    }
-
-                                    string Message = System.Text.Encoding.ASCII.GetString(raw);
+                                    string Message = System.Text.Encoding.ASCII.GetString(Tcppak.PayloadData);
                                     // Leftover bytes from the connection's earlier payloads
                                     // come first, so a message begun in an earlier segment is
                                     // finished here.
@@ -241,7 +232,7 @@ namespace FIXCap
                                             // The end is taken after the delimiter that closes the
                                             // checksum field, so the slice covers exactly one
                                             // message, SOH included.
-                                            int FIXMsgEnd = Message.IndexOf(Delimiter + "10=", FIXMsgStart) + Checksum.Length;
+                                            int FIXMsgEnd = Message.IndexOf(Checksum, FIXMsgStart) + Checksum.Length;
                                             FIXMsgEnd = Message.IndexOf(Delimiter, FIXMsgEnd) + 1;
                                             string FIXMessage = Message.Substring(FIXMsgStart, FIXMsgEnd - FIXMsgStart);
 
@@ -276,8 +267,8 @@ namespace FIXCap
                                                 // Reverse lookups block this thread. When a lookup
                                                 // fails, srcHost or dstHost is left unset on the
                                                 // info object.
-                                                try { srcHost = Dns.GetHostEntry(IPAddress.Parse(SourceAddress)).HostName.ToString(); FIXMsgInfo.srcHost = srcHost; } catch { }
-                                                try { dstHost = Dns.GetHostEntry(IPAddress.Parse(DestinationAddress)).HostName.ToString(); FIXMsgInfo.dstHost = dstHost; } catch { }
+                                                try { srcHost = Dns.GetHostEntry(IPAddress.Parse(SourceAddress)).HostName; FIXMsgInfo.srcHost = srcHost; } catch { }
+                                                try { dstHost = Dns.GetHostEntry(IPAddress.Parse(DestinationAddress)).HostName; FIXMsgInfo.dstHost = dstHost; } catch { }
 
                                                 this.MainForm.Log(FIXMsgInfo);
                                             }

@@ -47,7 +47,7 @@ namespace FIXCap
 
             string strReleaseDate = "September 2017 (v1.0.0.0)";
             string strApplicationname = "FIXCap";
-            int intExeVersionStart = strReleaseDate.IndexOf("(v") + 2; ;
+            int intExeVersionStart = strReleaseDate.IndexOf("(v") + 2;
             int intExeVersionEnd = strReleaseDate.IndexOf(")");
             int intExeVersionLength = intExeVersionEnd - intExeVersionStart;
             string versionNumber = strReleaseDate.Substring(intExeVersionStart, intExeVersionLength).Replace(".", "");
